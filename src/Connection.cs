@@ -21,11 +21,9 @@ namespace PhonebookCsharp
             {
                 try
                 {
-                    // This local holds the query text and hides the connection string field of the
-                    // same name.
-                    string conString = "SELECT * FROM phonebook.pbmaster";
+                    string query = "SELECT * FROM phonebook.pbmaster";
                     mycon.Open();
-                    MySqlDataAdapter adapter = new MySqlDataAdapter(conString, mycon);
+                    MySqlDataAdapter adapter = new MySqlDataAdapter(query, mycon);
                     DataSet ds = new DataSet();
                     adapter.Fill(ds, "Data");
                     // A DataTable stays readable after the connection closes, so the caller can
